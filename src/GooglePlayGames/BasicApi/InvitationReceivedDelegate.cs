@@ -1,0 +1,9 @@
+/*
+ * Callback type receiving an invitation and whether to accept it automatically.
+ */
+using GooglePlayGames.BasicApi.Multiplayer;
+
+namespace GooglePlayGames.BasicApi
+{
+    public delegate void InvitationReceivedDelegate(Invitation invitation, bool shouldAutoAccept);
+}
