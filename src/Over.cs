@@ -36,7 +36,7 @@ public class Over : MonoBehaviour
 
     protected virtual int Boards()
     {
-        return session.Victory ? 30 : Mathf.Max(0, session.Board - 1);
+        return session.Victory ? 30 : session.Board;
     }
     
     protected void OverStart()
