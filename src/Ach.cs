@@ -1,13 +1,13 @@
 /*
  * One achievement: its title (what the tweet names), the boards or perfect boards that earn it,
- * its badge on the result screen, and the places it was sent to, kept as Places flags in
- * PlayerPrefs under "sent" and its id.
+ * its badge on the result screen (the sprite named as its id), and the places it was sent to,
+ * kept as Places flags in PlayerPrefs under "sent" and its id.
  */
+using System;
 using UnityEngine;
 
 public class Ach {
 
-    readonly int index;
     readonly string id;
     readonly string title;
     readonly int boards;
@@ -15,8 +15,7 @@ public class Ach {
 
     GameObject badge;
 
-    public Ach(int index, string id, string title, int boards, int perfect) {
-        this.index = index;
+    public Ach(string id, string title, int boards, int perfect) {
         this.id = id;
         this.title = title;
         this.boards = boards;
@@ -32,7 +31,7 @@ public class Ach {
     }
 
     public GameObject ToGameObject() {
-        badge = Utility.GameObjectFromSprite(Resources.LoadAll<Sprite>("Badges")[index]);
+        badge = Utility.GameObjectFromSprite(Array.Find(Resources.LoadAll<Sprite>("Badges"), (Sprite s) => s.name == id));
         return badge;
     }
 

@@ -10,12 +10,12 @@ using SolidSquare;
 public static class AllAchs {
 
     static readonly Ach[] all = {
-        new Ach(0, "boards30", "All 30 boards", 30, 0),
-        new Ach(1, "perfect10", "10 perfect boards", 0, 10),
-        new Ach(2, "boards20", "20 boards", 20, 0),
-        new Ach(3, "perfect5", "5 perfect boards", 0, 5),
-        new Ach(4, "boards10", "10 boards", 10, 0),
-        new Ach(5, "perfect1", "A perfect board", 0, 1)
+        new Ach("boards30", "All 30 boards", 30, 0),
+        new Ach("perfect10", "10 perfect boards", 0, 10),
+        new Ach("boards20", "20 boards", 20, 0),
+        new Ach("perfect5", "5 perfect boards", 0, 5),
+        new Ach("boards10", "10 boards", 10, 0),
+        new Ach("perfect1", "A perfect board", 0, 1)
     };
 
     public static List<Ach> Check(Session session) {
