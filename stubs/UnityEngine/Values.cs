@@ -109,10 +109,6 @@ namespace UnityEngine {
         public override int GetHashCode() {
             return HashCode.Combine(r, g, b, a);
         }
-
-        public override string ToString() {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
-        }
     }
 
     public static class Mathf {
