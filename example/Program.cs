@@ -32,11 +32,12 @@ public static class Program {
         }
         switch (w[0]) {
             case "click":
-                if (w.Length == 2 && GameObject.Find(w[1]) == null) {
+                GameObject target = w.Length == 2 ? GameObject.Find(w[1]) : null;
+                if (w.Length == 2 && target == null) {
                     Console.WriteLine("error: no object " + w[1]);
                     return;
                 }
-                Engine.Click(w.Length == 2 ? ScreenPointOf(GameObject.Find(w[1])) : new Vector3(Number(w[1]), Number(w[2])));
+                Engine.Click(target != null ? ScreenPointOf(target) : new Vector3(Number(w[1]), Number(w[2])));
                 break;
             case "swipe":
                 Vector2 from = new Vector2(Number(w[1]), Number(w[2]));

@@ -250,9 +250,10 @@ namespace UnityEngine {
         public int pixelWidth = 640;
         public int pixelHeight = 640;
 
+        float halfWidth { get { return orthographicSize * pixelWidth / pixelHeight; } }
+
         public Vector3 ViewportToWorldPoint(Vector3 v) {
             Vector3 c = transform.position;
-            float halfWidth = orthographicSize * pixelWidth / pixelHeight;
             return new Vector3(c.x + (2 * v.x - 1) * halfWidth, c.y + (2 * v.y - 1) * orthographicSize, c.z + v.z);
         }
 
@@ -262,7 +263,6 @@ namespace UnityEngine {
 
         public Vector3 WorldToScreenPoint(Vector3 w) {
             Vector3 c = transform.position;
-            float halfWidth = orthographicSize * pixelWidth / pixelHeight;
             return new Vector3((w.x - c.x + halfWidth) / (2 * halfWidth) * pixelWidth,
                                (w.y - c.y + orthographicSize) / (2 * orthographicSize) * pixelHeight, w.z - c.z);
         }
