@@ -13,9 +13,9 @@ public static class Scenes {
         Engine.Scenes["Tutorial"] = TutorialScene;
         Engine.Scenes["Game"] = GameScene;
         Engine.Scenes["Settings"] = SettingsScene;
-        Engine.Scenes["GameOver"] = () => { Notes(); ResultScene<GameOver>(); Quad("X", -3, 3.5f, 1, 1); };
-        Engine.Scenes["Victory"] = () => { Notes(); ResultScene<Victory>().changeEvery = 0.5f; };
-        Engine.Scenes["Question"] = () => ResultScene<Question>();
+        Engine.Scenes["GameOver"] = () => { ResultScene<GameOver>(true); Quad("X", -3, 3.5f, 1, 1); };
+        Engine.Scenes["Victory"] = () => ResultScene<Victory>(true).changeEvery = 0.5f;
+        Engine.Scenes["Question"] = () => ResultScene<Question>(false);
         Engine.Scenes["AdMobInterstitial"] = () => new GameObject("AdMobInterstitial").AddComponent<AdMobInterstitial>();
         Engine.Scenes["Pause"] = PauseScene;
     }
@@ -27,6 +27,7 @@ public static class Scenes {
     }
 
     static void TutorialScene() {
+        Camera();
         Notes();
         new GameObject("Tutorial").AddComponent<Tutorial>();
         Transform instructions = new GameObject("Instructions").transform;
@@ -40,6 +41,7 @@ public static class Scenes {
     }
 
     static void GameScene() {
+        Camera();
         Notes();
         Songs songs = new GameObject("Songs").AddComponent<Songs>();
         songs.clips = Clips("song", 0, 27);
@@ -70,6 +72,7 @@ public static class Scenes {
     }
 
     static void SettingsScene() {
+        Camera();
         Notes();
         new GameObject("Settings").AddComponent<Settings>();
         Quad("Mute", -1, 2, 1.2f, 1.2f, true);
@@ -82,9 +85,12 @@ public static class Scenes {
     }
 
     // GameOver, Victory and Question: the scores, the rows of badges and share buttons, and the
-    // final buttons.
-    static T ResultScene<T>() where T : Over {
+    // final buttons; Notes for the screens that play them.
+    static T ResultScene<T>(bool notes) where T : Over {
         Camera();
+        if (notes) {
+            Notes();
+        }
         T over = new GameObject("Result").AddComponent<T>();
         over.sendProto = Engine.Prefab(Quad("Send", 0, 0, 1, 1, true));
         over.checkProto = Engine.Prefab(Quad("Check", 0, 0, 1, 1));
@@ -119,14 +125,13 @@ public static class Scenes {
         pause.AddComponent<PNGView>().PNG = new Material();
     }
 
-    // The camera comes first in every scene that has one; Notes brings it along.
+    // The camera comes first in every scene that has one.
     static void Camera() {
         new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
     }
 
     // Notes, made before the scripts that play them in their Start.
     static void Notes() {
-        Camera();
         new GameObject("Notes").AddComponent<Notes>().notes = Clips("n", 61, 32);
     }
 
