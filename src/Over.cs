@@ -291,9 +291,9 @@ public class Over : MonoBehaviour
         Application.OpenURL (
 	        "http://twitter.com/intent/tweet?text=" + 
 	        WWW.EscapeURL("SolidSquare Achievement: " + best + "\n\n") + 
-	        "&amp;via=" + WWW.EscapeURL("SolidSquareApp") +
-	        "&amp;hashtags=" + WWW.EscapeURL("achievement, solidsquare") +
-	        "&amp;url=" + WWW.EscapeURL("http://www.gamehouse.example/games/SolidSquare/"));
+	        "&via=" + WWW.EscapeURL("SolidSquareApp") +
+	        "&hashtags=" + WWW.EscapeURL("achievement, solidsquare") +
+	        "&url=" + WWW.EscapeURL("http://www.gamehouse.example/games/SolidSquare/"));
 
         yield return new WaitForSeconds(0.1f);
         best.Special(Places.Twitter);

@@ -64,7 +64,7 @@ public static class SSLayout {
 		Spacer = SegH / 2f;
 		SqrSpacer = SegH * 6f / 7f;
 
-		float SpacerAndBorderSubt = (hGrtrThanVert ? TR.y : TR.x) - Border;	// could be otherwise, but . . .
+		float SpacerAndBorderSubt = TR.x - Border;	// could be otherwise, but . . .
 
 		UX = ((4 * smaller) / 3) / 2 - Border;
 		UX = Mathf.Min(UX, SpacerAndBorderSubt);

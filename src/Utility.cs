@@ -249,14 +249,13 @@ public static class Utility {
 
     /// <summary>
     /// Empty input is returned unchanged. Otherwise the start is moved left by the combined widths
-    /// and gaps, less one spacing.
+    /// and gaps, so the last object ends at right.
     /// </summary>
     public static GameObject[] ArrangeHRight(Vector3 right, GameObject[] gos, float spacing) {
         if (gos.Length == 0) {
             return gos;
         } 
         float w = Utility.WidthOf(gos) + (gos.Length - 1) * spacing;
-        w -= spacing;
         Vector3 start = new Vector3(right.x - w, right.y, right.z);
         return HToRight(start, gos, spacing);
     }
@@ -286,7 +285,7 @@ public static class Utility {
         float y = bottom.y;
         float z = bottom.z;
         foreach (GameObject go in gos) {
-            float half = gos[0].transform.localScale.y / 2;
+            float half = go.transform.localScale.y / 2;
             y += half;
             go.transform.position = new Vector3(x, y, z);
             y += half;

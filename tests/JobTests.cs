@@ -45,6 +45,14 @@ public class JobTests : Play {
         ClickSquare(1, 0);
         Assert.True(Find("Solid").renderer.enabled);
         Assert.Equal(Color.yellow, Find("Solid").renderer.material.color);
+
+        Engine.Load("Game");   // on a portrait screen the time bar stays inside it
+        Camera camera = GameObject.FindObjectOfType<Camera>();
+        camera.pixelHeight = 960;
+        Engine.Frame();
+        Transform timeLeft = Find("TimeLeft").transform;
+        float right = timeLeft.position.x + timeLeft.localScale.x / 2;
+        Assert.InRange(camera.WorldToScreenPoint(new Vector3(right, 0)).x, 0, 640);
     }
 
     static (int, int, int) PixelAt(Png png, Vector3 screen) {
@@ -185,7 +193,7 @@ public class JobTests : Play {
         Session.WinNow();
         Start("GameOver");
         Do("click ShareRow/Twitter", "wait 0.5");
-        Assert.Contains("url: http://twitter.com/intent/tweet?text=SolidSquare+Achievement%3A+A+perfect+board%0A%0A&amp;via=", Printed());
+        Assert.Contains("url: http://twitter.com/intent/tweet?text=SolidSquare+Achievement%3A+A+perfect+board%0A%0A&via=SolidSquareApp&hashtags=", Printed());
         Assert.Single(Named("Check(Clone)"));
         Start("GameOver");
         Assert.False(Find("ShareRow/Twitter").renderer.enabled);

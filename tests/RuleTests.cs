@@ -23,7 +23,7 @@ public class RuleTests : Play {
         Utility.ArrangeHCentered(new Vector3(0, 1), gos, 0.5f);
         Assert.Equal(new[] { -1.5f, 0, 1.5f }, gos.Select(go => go.transform.position.x));
         Utility.ArrangeHRight(new Vector3(5, 0), gos, 0.5f);
-        Assert.Equal(new[] { 2, 3.5f, 5 }, gos.Select(go => go.transform.position.x));
+        Assert.Equal(new[] { 1.5f, 3, 4.5f }, gos.Select(go => go.transform.position.x));
         Utility.ArrangeVUp(new Vector3(1, 0, -3), gos);
         Assert.Equal(new[] { 1f, 3, 5 }, gos.Select(go => go.transform.position.y));
         Assert.All(gos, go => Assert.Equal(-3, go.transform.position.z));
