@@ -112,7 +112,6 @@ namespace UnityEngine {
     }
 
     public static class Mathf {
-        public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Log10(float f) { return (float)Math.Log10(f); }
