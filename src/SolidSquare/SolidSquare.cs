@@ -205,7 +205,7 @@ namespace SolidSquare
 		private void BoardWon() {
 			between = true;
 			ScoreBoard();
-			if (board + 1 == 30) { // --> victory
+			if (board + 1 == SessionData.nBoards) { // --> victory
 				GameWon();
 			}
 			if (BoardDone != null) {
@@ -252,13 +252,13 @@ namespace SolidSquare
 			if (this.lastSpeedScoreChange <= 1) {
 				noSlackers = false;
 			}
-			int cardColor = colors[0, 0];
-			this.lastColorScoreChange = scoresPerColor[cardColor];
+			int boardColor = colors[0, 0];
+			this.lastColorScoreChange = scoresPerColor[boardColor];
 			score += lastColorScoreChange;
-			if (cardColor != this.nBoardColors - 1) {
+			if (boardColor != this.nBoardColors - 1) {
 				allStars = false;
 			}
-			if (cardColor < this.nBoardColors - 2) {
+			if (boardColor < this.nBoardColors - 2) {
 				noSlackers = false;
 			}
 
@@ -333,9 +333,9 @@ namespace SolidSquare
 			int n = board;
 			for (int row = 0; row < sides; row++) {
 				for (int col = 0; col < sides; col++) {
-					var ce = n % this.nBoardColors;
-					colors[row, col] = ce;
-					ticks[row, col] = this.boardTicks[ce];
+					var color = n % this.nBoardColors;
+					colors[row, col] = color;
+					ticks[row, col] = this.boardTicks[color];
 					n++;
 				}
 			}
@@ -345,36 +345,36 @@ namespace SolidSquare
 		// counts the distinct colors on the board via a bit set
 		//
 		public int ColorsOnBoardNow() {
-			int nBitsUp = 0;
+			int colorBits = 0;
 			for (int row = 0; row < sides; row++) {
 				for (int col = 0; col < sides; col++) {
-					nBitsUp |= (1 << (colors[row, col] & 31));
+					colorBits |= 1 << colors[row, col];
 				}
 			}
 
 			int nColorsUp = 0;
-			for (int i = 0; i < 5; i++) {
-				nColorsUp += (nBitsUp & (1 << ((i) & 31))) > 0 ? 1 : 0;
+			for (int i = 0; i < SessionData.maxNColors; i++) {
+				nColorsUp += (colorBits & (1 << i)) > 0 ? 1 : 0;
 			}
 
 			return nColorsUp;
 		}
 
 		private int[] BoardTimings() {
-			int[] ticks = SessionData.timings[this.board];
+			int[] timings = SessionData.timings[this.board];
 			int sum = 0;
-			foreach (var t in ticks) {
+			foreach (var t in timings) {
 				sum += t;
 			}
 
 			int mult = Session.ticksPerCycle / sum;
 			for (int i = 0 ; i < this.nBoardColors; i++) {
-				ticks[i] *= mult;
+				timings[i] *= mult;
 			}
-			Array.Sort(ticks);
-			Array.Reverse(ticks);
+			Array.Sort(timings);
+			Array.Reverse(timings);
 
-			return ticks;
+			return timings;
 		}
 
 		//
