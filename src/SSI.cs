@@ -164,7 +164,7 @@ public abstract class SSI : MonoBehaviour {
 			float nextShowTime = this.lastStarTime + this.TickTime * 2f;
 			if (Time.time >= nextShowTime) {
 				this.ShowNextStar();
-				this.lastStarTime = Time.time - (Time.time - nextShowTime);
+				this.lastStarTime = nextShowTime;
 			}
 
 			// After waiting a while without a response, show a finger -> tap here. If response they move on.
@@ -222,16 +222,15 @@ public abstract class SSI : MonoBehaviour {
 			}
 		}
 		var r = SSLayout.ScoreRect();
-		var zplMade = Utility.CreateNumber(Color.white, this.session.Score);
-		this.score = new GameObject[zplMade.Length + 1];
+		var digits = Utility.CreateNumber(Color.white, this.session.Score);
+		this.score = new GameObject[digits.Length + 1];
 		this.score[0] = Instantiate(StarProto) as GameObject;
-		var oflen = this.score.Length;
-		for (int offset = 1; offset < oflen; offset++) {
-			this.score[offset] = zplMade[offset - 1];
+		for (int offset = 1; offset < this.score.Length; offset++) {
+			this.score[offset] = digits[offset - 1];
 		}
 		this.score = Utility.ScaleMany(new Vector3(r.height, r.height), this.score);
-		var xdis = 3f * r.height / 64f;
-		this.score = Utility.ArrangeHRight(new Vector3(r.x + r.width / 2f, r.y), this.score, xdis);
+		var spacing = 3f * r.height / 64f;
+		this.score = Utility.ArrangeHRight(new Vector3(r.x + r.width / 2f, r.y), this.score, spacing);
 	}
 
 	private void UpdateBoardNumber() {
@@ -258,8 +257,7 @@ public abstract class SSI : MonoBehaviour {
 
 		this.solidSquare.renderer.enabled = true;
 		int color = this.session.ColorAt(0, 0);
-		Color co = SSLayout.ColorChoices[color];
-		this.solidSquare.renderer.material.color = co;
+		this.solidSquare.renderer.material.color = SSLayout.ColorChoices[color];
 
 		// Musical timing for the Board Done display events.
 		float delay = TickTime * 2.0f;
@@ -270,12 +268,12 @@ public abstract class SSI : MonoBehaviour {
 		this.notes.PlayMidiOffsetLater(boardDoneMidi, -1, 3.0f * delay);
 		this.notes.PlayMidiOffsetLater(boardDoneMidi, 1, 4.0f * delay);
 		// each star moves the scale progression two notes.
-		var ncs = this.session.LastScoreChange - 5;
+		var starNotes = this.session.LastScoreChange - 5;
 		if (this.session.WasPerfect) {
-			ncs++;
+			starNotes++;
 		}
 		int star = 0;
-		for (; star < ncs; star++) {
+		for (; star < starNotes; star++) {
 			this.notes.PlayMidiOffsetLater(boardDoneMidi, 2 + star, (5 + star) * delay);
 		}
 
@@ -283,51 +281,49 @@ public abstract class SSI : MonoBehaviour {
 
 		Rect ccr = SSLayout.ColorChangesRect(); // we treat the color squares as a vertical line of segments
 		float rowh = 2f * ccr.width;
-		var lastRowOff = new Vector3(rowh, rowh);
+		var rowScale = new Vector3(rowh, rowh);
 
 		if (this.session.LastColorScoreChange == 7 && ccr.height < rowh * 7f) {
 			// fit the seven stars into the height available
-			var sizeOff = new Vector3(ccr.height / 7f, ccr.height / 7f);
-			var quad = this.MakeStars(this.StarProto, this.session.LastColorScoreChange, sizeOff);
-			var shape = this.colorChanges.BottomOfColor(color);
-			shape.z = -3f;
-			quad = Utility.ArrangeVUp(shape, quad);
+			var fitScale = new Vector3(ccr.height / 7f, ccr.height / 7f);
+			var colorStars = this.MakeStars(this.StarProto, this.session.LastColorScoreChange, fitScale);
+			var bottom = this.colorChanges.BottomOfColor(color);
+			bottom.z = -3f;
+			colorStars = Utility.ArrangeVUp(bottom, colorStars);
 		} else if (this.session.LastColorScoreChange > 0) {
-			var colorStars = this.MakeStars(this.StarProto, this.session.LastColorScoreChange, lastRowOff);
-			var shape = this.colorChanges.BottomOfColor(color);
-			shape.z = -3f;
-			colorStars = Utility.ArrangeVUp(shape, colorStars);
+			var colorStars = this.MakeStars(this.StarProto, this.session.LastColorScoreChange, rowScale);
+			var bottom = this.colorChanges.BottomOfColor(color);
+			bottom.z = -3f;
+			colorStars = Utility.ArrangeVUp(bottom, colorStars);
 		}
 
 		// Speed -- putting bonus stars for high point level under the time left tracker
 		Rect lr = SSLayout.TimeLeftRect();
 		if (this.session.LastSpeedScoreChange > 0) {
-			var speedStars = this.MakeStars(this.StarProto, this.session.LastSpeedScoreChange, lastRowOff);
-			var shape = new Vector3(lr.x, lr.y - lr.height / 2f, -3f);
-			speedStars = Utility.ArrangeVUp(shape, speedStars);
+			var speedStars = this.MakeStars(this.StarProto, this.session.LastSpeedScoreChange, rowScale);
+			var bottom = new Vector3(lr.x, lr.y - lr.height / 2f, -3f);
+			speedStars = Utility.ArrangeVUp(bottom, speedStars);
 		}
 
 		if (this.session.LastBaseScoreChange > 0) {
-			float sizer = b.width / this.session.LastBaseScoreChange;
-			var lastBoardOff = new Vector3(sizer, sizer);
+			float size = b.width / this.session.LastBaseScoreChange;
+			var boardScale = new Vector3(size, size);
 			// for this the above sets color at depth -1 -- below by moving star to -3 depth
 			if (this.session.WasPerfect) {
-				var stars0 = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, lastBoardOff);
-				var shape = new Vector3(b.x, b.y - b.width / 2f + sizer / 2f, -3f);
-				stars0 = Utility.ArrangeHCentered(shape, stars0);
-				stars0 = this.MakeStars(this.HeartProto, 1, new Vector3(b.width, b.width));
-				var bounderOver = Color.black;
-				stars0 = Utility.ChangeColor(bounderOver, stars0);
-				var shape2 = new Vector3(b.x, b.y, -4f);
-				stars0 = Utility.ArrangeHCentered(shape2, stars0);
+				var boardStars = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, boardScale);
+				var center = new Vector3(b.x, b.y - b.width / 2f + size / 2f, -3f);
+				boardStars = Utility.ArrangeHCentered(center, boardStars);
+				var heart = this.MakeStars(this.HeartProto, 1, new Vector3(b.width, b.width));
+				heart = Utility.ChangeColor(Color.black, heart);
+				heart = Utility.ArrangeHCentered(new Vector3(b.x, b.y, -4f), heart);
 			} else if (session.WasGood) {
-				var stars0 = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, lastBoardOff);
-				var shape = new Vector3(b.x, b.y, -3f);
-				stars0 = Utility.ArrangeHCentered(shape, stars0);
+				var boardStars = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, boardScale);
+				var center = new Vector3(b.x, b.y, -3f);
+				boardStars = Utility.ArrangeHCentered(center, boardStars);
 			} else { // show -- though without a dark bounder -- that the board was done within the time
-				var stars0 = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, lastRowOff);
-				var shape = new Vector3(b.x, b.y, -3f);
-				stars0 = Utility.ArrangeHCentered(shape, stars0);
+				var boardStars = this.MakeStars(this.StarProto, this.session.LastBaseScoreChange, rowScale);
+				var center = new Vector3(b.x, b.y, -3f);
+				boardStars = Utility.ArrangeHCentered(center, boardStars);
 			}
 		}
 
@@ -402,12 +398,12 @@ public abstract class SSI : MonoBehaviour {
 			Destroy(this.timeLeftPoints);
 		}
 		Rect lr = SSLayout.TimeLeftRect();
-		var v = this.session.TickBonusLevel() - 1;
-		var fuv = 5f * lr.width / 12f;
-		var lastLevelOff = new Vector3(fuv, fuv);
-		var lastLevelO = new Vector3(lr.x, lr.y - lr.height / 2f + fuv / 2f + fuv / 32f, -1f);
-		GameObject[] quad = Utility.ShowNumber( lastLevelO, lastLevelOff, v == 0 ? Color.gray : Color.black, v);
-		this.timeLeftPoints = quad[0];
+		var points = this.session.TickBonusLevel() - 1;
+		var size = 5f * lr.width / 12f;
+		var scale = new Vector3(size, size);
+		var position = new Vector3(lr.x, lr.y - lr.height / 2f + size / 2f + size / 32f, -1f);
+		GameObject[] digits = Utility.ShowNumber( position, scale, points == 0 ? Color.gray : Color.black, points);
+		this.timeLeftPoints = digits[0];
 	}
 
 	private void UpdateSquare(int row, int col) {
@@ -446,9 +442,7 @@ public abstract class SSI : MonoBehaviour {
 		var r = SSLayout.LLSquareRect(this.session.Sides);
 		float x = r.x + col * (r.width + SSLayout.SqrSpacer);
 		float y = r.y + row * (r.height + SSLayout.SqrSpacer);
-		var posn = new Vector3(x, y);
-
-		GameObject go = Instantiate(SquareProto, posn, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(SquareProto, new Vector3(x, y), Quaternion.identity) as GameObject;
 		go.transform.localScale = new Vector3(r.width, r.height);
 
 		Square sqr = go.GetComponent<Square>();
@@ -456,10 +450,10 @@ public abstract class SSI : MonoBehaviour {
 		sqr.col = col;
 		this.squares[row, col] = go;
 
-		GameObject go2 = Instantiate(this.SquareProgressBarProto) as GameObject;
-		ProgressBar bar = go2.GetComponent<ProgressBar>();
+		GameObject barGO = Instantiate(this.SquareProgressBarProto) as GameObject;
+		ProgressBar bar = barGO.GetComponent<ProgressBar>();
 		bar.SetBoundingRect(new Rect(x + 2 * r.width / 5, y, r.width / 5, r.height));
-		go2.transform.position = new Vector3(go2.transform.position.x, go2.transform.position.y, -1);
+		barGO.transform.position = new Vector3(barGO.transform.position.x, barGO.transform.position.y, -1);
 		bar.Set(TickTime * this.session.TicksForColorAt(row, col),
 			SSLayout.ColorChoices[this.session.ColorAt(row, col)],
 			SSLayout.ColorChoices[this.session.NextColorAt(row, col)]);
