@@ -234,7 +234,7 @@ public abstract class SSI : MonoBehaviour {
 	}
 
 	private void UpdateBoardNumber() {
-		var ofR = SSLayout.Of100Rect();
+		var ofR = SSLayout.Of30Rect();
 		this.Of30.transform.position = new Vector3(ofR.x, ofR.y);
 		this.Of30.transform.localScale = new Vector3(ofR.height, ofR.height);
 

@@ -53,7 +53,6 @@ public static class SSLayout {
 		W = TR.x - LL.x; // technically redundant but we'll roll with it, having chosen ViewportToWorldPoint above
 		H = TR.y - LL.y;
 		var smaller = Mathf.Min(W, H);
-		var hGrtrThanVert = smaller == W; // R to L the other way
 
 		Border = SSLayout.BorderFraction * smaller;
 		UH = smaller - 2 * Border; // in U's
@@ -64,10 +63,10 @@ public static class SSLayout {
 		Spacer = SegH / 2f;
 		SqrSpacer = SegH * 6f / 7f;
 
-		float SpacerAndBorderSubt = TR.x - Border;	// could be otherwise, but . . .
+		float maxUX = TR.x - Border;
 
 		UX = ((4 * smaller) / 3) / 2 - Border;
-		UX = Mathf.Min(UX, SpacerAndBorderSubt);
+		UX = Mathf.Min(UX, maxUX);
 		UW = UX * 2;
 
 		SegW = UW / NSegs;
@@ -140,7 +139,7 @@ public static class SSLayout {
 		return ScoreH() / 2;
 	}
 
-	public static Rect Of100Rect() {
+	public static Rect Of30Rect() {
 		float hw = BoardNumberH();
 		var h = UY;
 		h -= hw / 2;
@@ -151,7 +150,7 @@ public static class SSLayout {
 	}
 
 	public static Rect BoardNumberRect () {
-		var r = Of100Rect();
+		var r = Of30Rect();
 		var w = 4 * r.height; // > enough to handle 100 & more
 		var hw = r.height;
 		return new Rect(r.x-2*hw, r.y, w, hw);
