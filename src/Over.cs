@@ -119,14 +119,14 @@ public class Over : MonoBehaviour
 
         for (int i = 0; i < n; i++)
         {
-            GameObject xbox = actions[2 * i];
-            xbox.transform.localScale = xyz;
-            xbox.transform.position   = new Vector3(x, row.transform.position.y);
+            GameObject action = actions[2 * i];
+            action.transform.localScale = xyz;
+            action.transform.position   = new Vector3(x, row.transform.position.y);
             x += u;
 
-            xbox = actions[2 * i + 1];
-            xbox.transform.localScale = xyz;
-            xbox.transform.position   = new Vector3(x, row.transform.position.y);
+            action = actions[2 * i + 1];
+            action.transform.localScale = xyz;
+            action.transform.position   = new Vector3(x, row.transform.position.y);
             x += 2*u;
         }
     }
@@ -250,10 +250,10 @@ public class Over : MonoBehaviour
         bigger[i+1] = target;
         actions   = bigger;
         
-        OnClickFn[] bnbigger = new OnClickFn[onClicks.Length + 1];
-        System.Array.Copy(onClicks, bnbigger, onClicks.Length);
-        bnbigger[onClicks.Length] = fn;
-        onClicks = bnbigger;
+        OnClickFn[] biggerOnClicks = new OnClickFn[onClicks.Length + 1];
+        System.Array.Copy(onClicks, biggerOnClicks, onClicks.Length);
+        biggerOnClicks[onClicks.Length] = fn;
+        onClicks = biggerOnClicks;
     }
 
     IEnumerator OnClickGooglePlay (List<Ach> toSend)

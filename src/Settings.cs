@@ -90,8 +90,7 @@ public class Settings : MonoBehaviour {
             } else if (hit == levelBackground) {
                 // Volume is the click's fraction across the bar. A bar centred at 0 with width 4
                 // has its left edge at -2, so a click at x = 1 gives 3/4 = 0.75.
-                Vector3 wh = cam.ScreenToWorldPoint(Input.mousePosition);
-                float x = wh.x;
+                float x = cam.ScreenToWorldPoint(Input.mousePosition).x;
                 float left = levelBackground.transform.position.x;
                 float length = levelBackground.transform.localScale.x;
                 left -= length / 2;
