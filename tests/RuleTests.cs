@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules that the jobs rest on, in the game's own classes.
+// The rules that play rests on, in the game's own classes.
 public class RuleTests : Play {
 
     [Fact]

@@ -7,8 +7,8 @@ using SolidSquare;
 using UnityEngine;
 using Xunit;
 
-// One test a job, played through the example's scenes as a player would.
-public class JobTests : Play {
+// What a player does, one test each, played through the example's scenes.
+public class PlayTests : Play {
 
     [Fact]
     public void TutorialCyclesPanelsWithRisingNotesAndLeadsOn() {
